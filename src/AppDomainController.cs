@@ -181,17 +181,17 @@ public class AppDomainController : GlobalSingletonBehaviour<AppDomainController>
 
 	private void Start()
 	{
-		MgCoroutineHelper.WaitThenCallback(7.0f, () => {
+		StartCoroutine(MgCoroutineHelper.WaitThenCallback(7.0f, () => {
 			this.RefreshAppLinks();
-		});
+		}));
 	}
 
 	private void OnApplicationPause(bool pauseStatus)
 	{
 		if(!pauseStatus && this._refreshStatus) {
-			MgCoroutineHelper.WaitThenCallback(3.0f, () => {
+			StartCoroutine(MgCoroutineHelper.WaitThenCallback(3.0f, () => {
 				this.RefreshAppLinks();
-			});
+			}));
 		}
 	}
 }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -17,5 +19,27 @@ public static class MgExtensions
 			if (found != null) return found;
 		}
 		return null;
+	}
+
+	/// <summary>
+	/// The value for key, or fallback when the key is not there.
+	/// </summary>
+	public static V SafeGet<K, V>(this Dictionary<K, V> dict, K key, V fallback)
+	{
+		V value;
+		return dict.TryGetValue(key, out value) ? value : fallback;
+	}
+
+	public static void SafeSet<K, V>(this Dictionary<K, V> dict, K key, V value)
+	{
+		dict[key] = value;
+	}
+
+	/// <summary>
+	/// The message with the time before it.
+	/// </summary>
+	public static string AddTime(this string message)
+	{
+		return DateTime.Now.ToString("HH:mm:ss.fff") + " " + message;
 	}
 }

@@ -3,7 +3,14 @@
 
 public abstract class EngineTest
 {
-    protected EngineTest() { UnityHost.Reset(); }
+    protected EngineTest()
+    {
+        UnityHost.Reset();
+        Messenger.eventTable.Clear();
+        SysUtilsProxy.InstalledApps.Clear();
+        SysUtilsProxy.OpenedApps.Clear();
+        OneSignal.Reset();
+    }
 
     /// <summary>An orthographic main camera at (0,0,-10) looking along +z.</summary>
     protected static Camera MakeCamera(float size = 5, int width = 800, int height = 500)
