@@ -10,6 +10,7 @@ public abstract class EngineTest
         SysUtilsProxy.InstalledApps.Clear();
         SysUtilsProxy.OpenedApps.Clear();
         OneSignal.Reset();
+        ScenarioPlayer.global_vars.Clear();
     }
 
     /// <summary>An orthographic main camera at (0,0,-10) looking along +z.</summary>

@@ -27,7 +27,7 @@ namespace HutongGames.PlayMaker.Actions
                 time = 0;
                 ScenarioUtils.PlaySound(aClip, volume.Value, speed.Value);
                 Fsm.Event(startEvent);
-                if (finishEvent != null)
+                if (finishEvent == null)
                     Finish();
 
             }
