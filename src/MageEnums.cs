@@ -69,7 +69,6 @@ public enum MageAppAspectRatio
 public enum MageAppFadingMode
 {
 	In,
-	Out,
 	OutContinued
 }
 

@@ -418,9 +418,12 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
+    using System.Linq;
+
     public struct Scene
     {
         public int buildIndex { get; internal set; }
+        public GameObject[] GetRootGameObjects() => UnityHost.AllObjects<GameObject>().Where(g => g.transform.parent == null).ToArray();
     }
 
     public static class SceneManager

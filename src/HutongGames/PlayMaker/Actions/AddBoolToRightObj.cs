@@ -457,7 +457,7 @@ namespace HutongGames.PlayMaker.Actions
 			if(aspect<1)aspect=1/aspect;
 			
 			Vector3 final = (aspect<1.5f?
-				                Vector3.Lerp(pad.Value, p5.Value, Mathf.Clamp01(aspect - 1.3f)/0.2f):
+				                Vector3.Lerp(pad.Value, p4.Value, Mathf.Clamp01(aspect - 1.3f)/0.2f):
 				
 				                Vector3.Lerp(p4.Value, p5.Value, Mathf.Clamp01((aspect - 1.5f)/0.27f)));
 			
