@@ -105,9 +105,10 @@ public class ButtonsGalleryTests : EngineTest
         Assert.True(parts[2].activeSelf);
     }
 
-    int LogoScene(float scenarioLength)
+    int loads;
+
+    void LogoScene(float scenarioLength)
     {
-        int loads = 0;
         UnityHost.AddScene(1, () => loads++);
         var logo = Clickable("Logo", 0);
         logo.AddComponent<LogoTap>();
@@ -116,7 +117,6 @@ public class ButtonsGalleryTests : EngineTest
         logo.AddComponent<ScenarioPlayer>();
         new GameObject("Fader").AddComponent<SceneFader>();
         UnityHost.Step();
-        return loads;
     }
 
     [Fact]
@@ -126,7 +126,7 @@ public class ButtonsGalleryTests : EngineTest
         Click(GameObject.Find("Logo"));
         Click(GameObject.Find("Logo"));
         UnityHost.Steps(40);
-        Assert.Equal(1, UnityHost.ActiveScene);
+        Assert.Equal((1, 1), (UnityHost.ActiveScene, loads));
         Assert.Null(GameObject.Find("Logo"));
     }
 

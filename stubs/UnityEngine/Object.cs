@@ -21,7 +21,6 @@ namespace UnityEngine
         public override bool Equals(object o) => o is Object other ? this == other : o == null && IsNull(this);
         public override int GetHashCode() => base.GetHashCode();
         public override string ToString() => name;
-        internal Object ShallowCopy() { var o = (Object)MemberwiseClone(); UnityHost.Register(o); return o; }
 
         public static T Instantiate<T>(T original) where T : Object => (T)UnityHost.Clone(original);
         public static Object Instantiate(Object original) => UnityHost.Clone(original);

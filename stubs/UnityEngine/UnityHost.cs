@@ -288,9 +288,7 @@ namespace UnityEngine
                 return copy;
             }
             if (original is Component comp) return ((GameObject)Clone(comp.gameObject)).GetComponent(comp.GetType());
-            var o = original.ShallowCopy();
-            o.name = original.name + "(Clone)";
-            return o;
+            throw new NotSupportedException("Instantiate copies GameObjects and components");
         }
 
         static GameObject CopyTree(GameObject src, Transform parent, Dictionary<object, object> map)
