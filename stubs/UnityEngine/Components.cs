@@ -85,7 +85,6 @@ namespace UnityEngine
         public void SetColor(string property, Color value) => colors[property] = value;
         public float GetFloat(string property) => floats.TryGetValue(property, out var f) ? f : 0;
         public void SetFloat(string property, float value) => floats[property] = value;
-        public bool HasProperty(string property) => colors.ContainsKey(property) || floats.ContainsKey(property);
     }
 
     public class Mesh : Object
@@ -200,7 +199,6 @@ namespace UnityEngine
         public bool enabled;
         public WrapMode wrapMode;
         public float length => clip.length;
-        public float normalizedTime { get => length > 0 ? time / length : 0; set => time = value * length; }
     }
 
     /// <summary>Legacy animation: the host adds clips with a length; the frame loop moves the playing states on.</summary>
@@ -217,7 +215,6 @@ namespace UnityEngine
         }
         public AnimationState this[string name] => states.FirstOrDefault(s => s.name == name);
         public AnimationClip GetClip(string name) => this[name]?.clip;
-        public int GetClipCount() => states.Count;
         public bool isPlaying => states.Any(s => s.enabled);
         public bool IsPlaying(string name) => this[name]?.enabled == true;
 
