@@ -105,6 +105,46 @@ public class ButtonsGalleryTests : EngineTest
         Assert.True(parts[2].activeSelf);
     }
 
+    [Fact]
+    public void TheGalleryMakesATappedItemCurrentStartsItOnTheNextTapAndSwitchesPacks()
+    {
+        var gui = new GameObject("GUI");
+        foreach (var n in new[] { "AnimDrawGUI_New", "ChooseScriptMini", "ContourAnalyzisSettings" }) Child(gui, n).SetActive(false);
+        new GameObject("Runner") { tag = "GameController" }.AddComponent<MiniGameRunner>();
+        var gallery = Child(cam.gameObject, "gallery", 0, 0, 10);
+        var items = new GameObject[4];
+        for (int i = 0; i < 4; i++)
+        {
+            var source = new GameObject("Source" + i);
+            source.SetActive(false);
+            Child(source, "Game").AddComponent<ScenarioPlayer>();
+            source.AddComponent<MiniItemController>();
+            items[i] = Clickable("Item" + i, i % 2 * 300 - 150);
+            items[i].transform.parent = gallery.transform;
+            Child(items[i], "Item_ACT").AddComponent<ScenarioPlayer>();
+            Child(items[i], "Preview");
+            var item = items[i].AddComponent<MiniItemController>();
+            (item.source, item.packIndex) = (source, i / 2);
+        }
+        var packs = new[] { Clickable("Pack0", -200), Clickable("Pack1", 200) };
+        for (int i = 0; i < 2; i++) { packs[i].transform.position += new Vector3(0, -300, 0); Child(packs[i], "Icon"); packs[i].AddComponent<MiniPackSelect>().packIndex = i; }
+        gallery.AddComponent<MiniGalleryController>();
+        UnityHost.Steps(2);
+        Assert.False(packs[0].GetComponent<Renderer>().enabled);
+        Assert.False(items[2].GetComponent<Renderer>().enabled);
+        Click(items[1]);
+        Assert.Equal(1, items[1].FindChild("sandBox").transform.childCount);
+        Assert.False(MiniGalleryController.isRunningItem);
+        Click(packs[1]);
+        Assert.True(items[2].GetComponent<Renderer>().enabled && !items[1].GetComponent<Renderer>().enabled);
+        Assert.Equal(1, items[2].FindChild("sandBox").transform.childCount);
+        var game = items[2].GetComponent<MiniItemController>().source;
+        Click(items[2]);
+        Assert.True(MiniGalleryController.isRunningItem);
+        UnityHost.Steps(210);
+        Assert.True(gallery == null && game.activeSelf && gui.FindChild("ChooseScriptMini").activeSelf);
+    }
+
     int loads;
 
     void LogoScene(float scenarioLength)
