@@ -13,7 +13,7 @@ public class Appear_Disappear : MonoBehaviour
 	void Start ()
 	{
 		mat = GetComponent<Renderer>().material;
-		mat.SetColor("_Color",appear?new Color(1,1,1,0):Color.white);
+		mat.SetColor(colorPropName,appear?new Color(1,1,1,0):Color.white);
 		
 		t = Time.timeSinceLevelLoad;
 	}
@@ -29,11 +29,11 @@ public class Appear_Disappear : MonoBehaviour
 	
 		if(deltaT<1)
 		{
-			mat.SetColor("_Color",Color.Lerp(new Color(1,1,1,0),Color.white,appear?(deltaT):(1-deltaT)));
+			mat.SetColor(colorPropName,Color.Lerp(new Color(1,1,1,0),Color.white,appear?(deltaT):(1-deltaT)));
 			return;
 		}
 	
-		mat.SetColor("_Color",appear?Color.white:new Color(1,1,1,0));
+		mat.SetColor(colorPropName,appear?Color.white:new Color(1,1,1,0));
 		
 		if(!appear)
 		{

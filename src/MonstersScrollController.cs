@@ -201,6 +201,7 @@ public class MonstersScrollController : BaseBehavior
 				}
 				else
 				{
+					num4 = ((num < 0) ? Mathf.CeilToInt(num3) : num4);
 					time = Mathf.Clamp(0.4f + 0.1f * (float)num, 0.5f, 0.8f);
 				}
 				localPosition.x = (float)(num4 + num) * _itemWFull;

@@ -356,7 +356,7 @@ public class MonstrGames : MonoBehaviour
       Vector3 MS = UnityEngine.Camera.main.ScreenPointToRay(Input.mousePosition).origin;
       if (RootTap.transform.childCount > 0)
       {
-        Transform Obj = RootTap.transform.GetChild(0);
+        Transform Obj = RootTap.transform.GetChild(RootTap.transform.childCount - 1);
         Vector3 ObjPos = Obj.position;
         ObjPos.x = MS.x;
         ObjPos.y = MS.y;

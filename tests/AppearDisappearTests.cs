@@ -22,11 +22,12 @@ public class AppearDisappearTests : EngineTest
     }
 
     [Fact]
-    public void DisappearRemovesItsObject()
+    public void DisappearFadesTheNamedColourAndRemovesItsObject()
     {
-        var (go, _) = Make(false);
+        var (go, fade) = Make(false);
+        fade.colorPropName = "_TintColor";
         UnityHost.Steps(11, 0.1f);
-        Near(0.5f, go.GetComponent<Renderer>().material.color.a, 0.01f);
+        Near(0.5f, go.GetComponent<Renderer>().material.GetColor("_TintColor").a, 0.01f);
         UnityHost.Steps(6, 0.1f);
         Assert.True(go == null);
     }

@@ -50,14 +50,15 @@ public class CaltavelActionsTests : EngineTest
     }
 
     [Fact]
-    public void AnimZeroMovesTheParentToTheChild()
+    public void AnimZeroMovesTheParentToTheChildAndTheChildStaysPut()
     {
         var parent = new GameObject("P");
         parent.transform.position = new Vector3(10, 0, 0);
         parent.transform.localScale = new Vector3(2, 2, 2);
+        parent.transform.rotation = Quaternion.Euler(0, 0, 90);
         var child = Child(parent, "C", 1, 2);
         Run(child, new Caltavel_AnimZeroAction());
-        Assert.Equal(new Vector3(12, 4, 0), parent.transform.position);
+        Near(new Vector3(6, 2, 0), parent.transform.position);
         Assert.Equal(Vector3.zero, child.transform.localPosition);
     }
 

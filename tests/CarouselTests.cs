@@ -63,11 +63,14 @@ public class CarouselTests : EngineTest
     }
 
     [Fact]
-    public void ASwipeThrowsTheCarouselSeveralItems()
+    public void ASwipeThrowsTheCarouselSeveralItemsAndTheSameSwipeBackUndoesIt()
     {
         Drag(800, 650);
         Release(500);
-        Assert.Equal(88400, X);
+        Assert.Equal(89440, X);
+        Drag(500, 650);
+        Release(800);
+        Assert.Equal(93600, X);
     }
 
     [Fact]

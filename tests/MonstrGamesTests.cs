@@ -1,7 +1,7 @@
 public class MonstrGamesTests : EngineTest
 {
     [Fact]
-    public void ObjectsFallAndAPressLiftsOneToBeDragged()
+    public void ObjectsFallAndAPressLiftsOneToBeDraggedTheLastCaughtFirst()
     {
         var cam = MakeCamera(384, 1024, 768);
         var fall = new GameObject("Fall_ROOT");
@@ -21,19 +21,31 @@ public class MonstrGamesTests : EngineTest
         UnityHost.Steps(60);
         Assert.InRange(fall.transform.childCount, 1, 5);
         Assert.All(fall.GetComponentsInChildren<Renderer>(), r => Assert.True(r.transform.position.y < 300));
-        Transform target = null;
-        for (int i = 0; i < 300 && target == null; i++)
+        Transform Falling()
         {
-            UnityHost.Step();
-            target = fall.transform.Cast<Transform>().FirstOrDefault(t => Mathf.Abs(t.position.x) < 400 && t.position.y < 200 && t.position.y > -200);
+            for (int i = 0; i < 300; i++)
+            {
+                UnityHost.Step();
+                var found = fall.transform.Cast<Transform>().FirstOrDefault(t => Mathf.Abs(t.position.x) < 400 && t.position.y < 200 && t.position.y > -200);
+                if (found != null) return found;
+            }
+            return null;
         }
-        var screen = cam.WorldToScreenPoint(target.position + new Vector3(0, -8, 0));
-        UnityHost.SetMouse(screen, true);
-        UnityHost.Step();
-        Assert.Same(tap.transform, target.parent);
-        UnityHost.SetMouse(new Vector2(100, 100), true);
-        UnityHost.Step();
-        Near(cam.ScreenToWorldPoint(new Vector3(100, 100, 0)).x, target.position.x);
+        void CatchAndDrag(Transform caught, float toX)
+        {
+            UnityHost.SetMouse(cam.WorldToScreenPoint(caught.position + new Vector3(0, -8, 0)), true);
+            UnityHost.Step();
+            Assert.Same(tap.transform, caught.parent);
+            UnityHost.SetMouse(new Vector2(toX, 100), true);
+            UnityHost.Step();
+            Near(cam.ScreenToWorldPoint(new Vector3(toX, 100, 0)).x, caught.position.x);
+            UnityHost.SetMouse(new Vector2(toX, 100), false);
+            UnityHost.Step();
+        }
+        var first = Falling();
+        CatchAndDrag(first, 100);
+        CatchAndDrag(Falling(), 900);
+        Near(cam.ScreenToWorldPoint(new Vector3(100, 100, 0)).x, first.position.x);
         UnityHost.Steps(600);
         Assert.All(fall.GetComponentsInChildren<Renderer>(), r => Assert.True(r.bounds.max.y > -384));
     }

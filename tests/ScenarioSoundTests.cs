@@ -40,12 +40,15 @@ public class ScenarioSoundTests : EngineTest
     }
 
     [Fact]
-    public void PlayWithSoundFallsBackToThePitchedSoundAndDropsALoopOnExit()
+    public void PlayWithSoundFallsBackToThePitchedSoundDropsALoopOnExitAndFinishesWithoutAClip()
     {
         var go = Animated(("Jump", 1));
         TestFiles.Resources(("Sounds/HighJump", 0.5f));
         var fsm = Fsm(go, new PlayWithSound { animName = "Jump", highLowMedium = "High", LoopMode = true, audioVolume = 0.7f, finishEvent = new FsmEvent("Done") }, "Stop");
         var missing = Fsm(Animated(("Jump", 1)), new PlayWithSound { animName = "Nope" });
+        var animatorOnly = new GameObject("Animator");
+        animatorOnly.AddComponent<Animator>();
+        var noAnimation = Fsm(animatorOnly, new PlayWithSound { animName = "Jump" });
         UnityHost.Steps(20, 0.1f);
         Assert.True(Sound("HighJump").loop);
         Assert.Equal(0.7f, Sound("HighJump").volume);
@@ -53,6 +56,7 @@ public class ScenarioSoundTests : EngineTest
         UnityHost.Step();
         Assert.Null(Sound("HighJump"));
         Assert.Equal("FINISHED", missing.ActiveStateName);
+        Assert.Equal("FINISHED", noAnimation.ActiveStateName);
     }
 
     [Fact]
@@ -130,7 +134,7 @@ public class ScenarioSoundTests : EngineTest
     }
 
     [Fact]
-    public void ShadowBouncingPeaksAtAQuarterThenRestores()
+    public void ShadowBouncingPeaksAtAQuarterThenRestoresOnEachEntry()
     {
         var go = new GameObject("Ball");
         go.transform.position = new Vector3(1, 2, 3);
@@ -145,6 +149,10 @@ public class ScenarioSoundTests : EngineTest
         Assert.Equal(new Vector3(1, 2, 3), go.transform.position);
         Assert.Equal((1f, 0f), (go.transform.localScale.x, cast.DistanceToPlane));
         Assert.Equal("Done", fsm.ActiveStateName);
+        fsm.Fsm.States.First(s => s.Name == "Done").AddTransition("Again", "Start");
+        fsm.SendEvent("Again");
+        UnityHost.Steps(5, 0.05f);
+        Near(2, go.transform.localScale.x);
     }
 
     [Fact]

@@ -163,12 +163,7 @@ namespace HutongGames.PlayMaker.Actions
 			go = Fsm.GetOwnerDefaultTarget(gameObject);
 			parent = go.transform.parent.gameObject;
 			
-			Vector3 posLocal = go.transform.localPosition;
-			Vector3 scaleParent = parent.transform.localScale;
-			
-			// The parent moves by the child's local offset scaled per axis. This keeps the child's
-			// world position only when the parent is unrotated and its own parent is unscaled.
-			parent.transform.position+=new Vector3(posLocal.x *scaleParent.x, posLocal.y *scaleParent.y, posLocal.z *scaleParent.z);
+			parent.transform.position=go.transform.position;
 			go.transform.localPosition=Vector3.zero;
 			
 			Finish();

@@ -91,8 +91,6 @@ namespace HutongGames.PlayMaker.Actions
 			go = Fsm.GetOwnerDefaultTarget(gameObject);
 			if (go.GetComponent<Animation>() || go.GetComponent<Animator>())
 			{
-				go.GetComponent<Animation>().wrapMode = WrapMode.Once;
-
 				if (go == null || string.IsNullOrEmpty(animName.Value))
 				{
 					Finish();
@@ -112,6 +110,7 @@ namespace HutongGames.PlayMaker.Actions
 					Finish();
 					return;
 				}
+				go.GetComponent<Animation>().wrapMode = WrapMode.Once;
 
 				anim = go.GetComponent<Animation>()[animName.Value];
 				if (anim == null)

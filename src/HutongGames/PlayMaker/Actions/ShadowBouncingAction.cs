@@ -37,6 +37,7 @@ namespace HutongGames.PlayMaker.Actions
 
 		public override void OnEnter() {
 
+			t=0;
 			go=Fsm.GetOwnerDefaultTarget(owner);
 			cast=go.GetComponent<Shadow2DCaster>();
 			go.transform.localScale=startScale.Value;
