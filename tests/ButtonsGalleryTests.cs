@@ -141,6 +141,8 @@ public class ButtonsGalleryTests : EngineTest
         var game = items[2].GetComponent<MiniItemController>().source;
         Click(items[2]);
         Assert.True(MiniGalleryController.isRunningItem);
+        Click(items[3]);
+        Assert.Equal(0, items[3].FindChild("sandBox").transform.childCount);
         UnityHost.Steps(210);
         Assert.True(gallery == null && game.activeSelf && gui.FindChild("ChooseScriptMini").activeSelf);
     }
