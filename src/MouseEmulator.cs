@@ -1,11 +1,20 @@
 using UnityEngine;
 
 /// <summary>
-/// A mouse driven by code. While UserInput is off, InputMT reads this mouse instead of the real one.
+/// A mouse driven by code. While UserInput is off, InputMT reads this mouse instead of the real one;
+/// a driver sets it off each frame.
 /// </summary>
 public class MouseEmulator : Beldero.Utils.MonoBehaviourSingleton<MouseEmulator>
 {
-	public bool UserInput = true;
+	private int _userInputOffFrame = -2;
+
+	/// <summary>
+	/// Off when set off in this frame or the last one; the real mouse comes back once a frame passes without it.
+	/// </summary>
+	public bool UserInput {
+		get { return Time.frameCount > _userInputOffFrame + 1; }
+		set { _userInputOffFrame = value ? -2 : Time.frameCount; }
+	}
 
 	private Vector3 _position;
 	private readonly bool[] _buttons = new bool[3];

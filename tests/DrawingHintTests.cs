@@ -81,7 +81,7 @@ public class DrawingHintTests : EngineTest
     }
 
     [Fact]
-    public void DrivingTheMouseTakesOverFromTheRealOne()
+    public void DrivingTheMouseTakesOverFromTheRealOneUntilTheHintStops()
     {
         var zone = new Material(Shader.Find("Zone"));
         zone.SetColor("_ColorG", Color.white);
@@ -95,6 +95,12 @@ public class DrawingHintTests : EngineTest
         UnityHost.Steps(18, 0.1f);
         Assert.True(InputMT.GetMouseButton(0));
         Near(Camera.main.WorldToScreenPoint(hint.transform.position).x, InputMT.mousePosition.x);
+        hint.SetDrawable(null);
+        UnityHost.Steps(2, 0.1f);
+        UnityHost.SetMouse(new Vector2(7, 7), true);
+        UnityHost.Step(0.1f);
+        Assert.True(InputMT.GetMouseButton(0));
+        Assert.Equal(new Vector3(7, 7, 0), InputMT.mousePosition);
     }
 
     [Fact]
@@ -115,19 +121,19 @@ public class DrawingHintTests : EngineTest
         var vedro = new GameObject("Vedro");
         vedro.transform.position = new Vector3(3, 2, 0);
         var mouse = MouseEmulator.Instance;
-        mouse.UserInput = false;
+        void Step() { mouse.UserInput = false; UnityHost.Step(); }
         mouse.SetPos(Vector3.zero);
         mouse.SetButton(0, true);
         var fsm = Fsm(blot, new FollowMouse_Klyaksa { cameraObj = cam, Vedro = vedro, CheckedDistanceToVedro = 0.5f, needToReturnByZ = true, ArrivedEvent = new FsmEvent("Arrived"), CustomMouseUpEvent = new FsmEvent("Up") }, "Arrived", "Up");
-        UnityHost.Step();
+        Step();
         Near(new Vector3(1, 1, 3990), blot.transform.position);
         mouse.SetPos(new Vector3(2, 1, 0));
-        UnityHost.Step();
+        Step();
         Assert.Equal("Arrived", fsm.ActiveStateName);
         Assert.InRange(blot.transform.position.z, -3900, -2000);
         var again = Fsm(new GameObject("Blot2"), new FollowMouse_Klyaksa { cameraObj = cam, CustomMouseUpEvent = new FsmEvent("Up") }, "Up");
         mouse.SetButton(0, false);
-        UnityHost.Steps(2);
+        Step(); Step();
         Assert.Equal("Up", again.ActiveStateName);
     }
 }
