@@ -60,6 +60,9 @@ public class CarouselTests : EngineTest
         Drag(800, 790, 780);
         Release(750);
         Assert.Equal(92560, X);
+        Drag(800, 790, 780, 780);
+        Release(780);
+        Assert.Equal(92560, X);
     }
 
     [Fact]

@@ -74,7 +74,7 @@ public class TKSwipeRecognizer : TKAbstractGestureRecognizer
     }
 }
 
-/// <summary>Reports each frame's movement once the touch has moved far enough inside its frame; completes on release.</summary>
+/// <summary>Reports each move once the touch has moved far enough inside its frame; completes on release, keeping the last move.</summary>
 public class TKPanRecognizer : TKAbstractGestureRecognizer
 {
     public event Action<TKPanRecognizer> gestureRecognizedEvent;
@@ -94,17 +94,17 @@ public class TKPanRecognizer : TKAbstractGestureRecognizer
 
     internal override void Moved(Vector2 p)
     {
-        if (!tracking) return;
+        if (!tracking || p == position) return;
         deltaTranslation = p - position;
         base.Moved(p);
         if (!panning && (p - startPosition).magnitude >= minDistance) { panning = true; state = TKGestureRecognizerState.RecognizedAndStillRecognizing; }
-        if (panning && deltaTranslation != Vector2.zero) gestureRecognizedEvent?.Invoke(this);
+        if (panning) gestureRecognizedEvent?.Invoke(this);
     }
 
     internal override void Ended(Vector2 p)
     {
         if (!tracking) return;
-        deltaTranslation = p - position;
+        if (p != position) deltaTranslation = p - position;
         bool was = panning;
         panning = false;
         base.Ended(p);
