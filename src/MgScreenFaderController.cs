@@ -29,9 +29,12 @@ public class MgScreenFaderController : MonoBehaviour
 			go.transform.localPosition = new Vector3(0, 0, cam.nearClipPlane + 0.01f);
 			go.transform.localRotation = Quaternion.identity;
 			go.transform.localScale = new Vector3(2 * cam.orthographicSize * cam.aspect, 2 * cam.orthographicSize, 1);
-			go.AddComponent<MeshFilter>();
+			Mesh quad = new Mesh();
+			quad.vertices = new Vector3[] { new Vector3(-0.5f, -0.5f, 0), new Vector3(-0.5f, 0.5f, 0), new Vector3(0.5f, 0.5f, 0), new Vector3(0.5f, -0.5f, 0) };
+			quad.triangles = new int[] { 0, 1, 2, 0, 2, 3 };
+			go.AddComponent<MeshFilter>().mesh = quad;
 			_fader = go.AddComponent<MgScreenFaderController>();
-			_fader._material = go.AddComponent<MeshRenderer>().material;
+			_fader._material = go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Sprites/Default"));
 			_fader._material.renderQueue = 5000;
 		}
 		_fader._from = mode == MageAppFadingMode.In ? 1f : 0f;
