@@ -360,7 +360,7 @@ public class DrawableHintAnimator : Beldero.Utils.MonoBehaviourSingleton<Drawabl
     
     void Broadcast(string evt_name) {
         if (Messenger.eventTable.ContainsKey("DrawableHintAnimator_"+evt_name)) {
-            Messenger.Broadcast<GameObject>("DrawableHintAnimator_"+evt_name, drawable.gameObject);
+            Messenger.Broadcast<GameObject>("DrawableHintAnimator_"+evt_name, drawable != null ? drawable.gameObject : null);
         }
         if (UsePlaymakerEvent) {
             if (evt_name == "SetDrawable") {

@@ -349,7 +349,7 @@ public class MonstersScrollController : BaseBehavior
 		while (t < 1f)
 		{
 			t += Time.smoothDeltaTime * (1f / time1);
-			UpdateScrollBox(move1 * (1f - Mathf.Sin(Mathf.Acos(t))) + start);
+			UpdateScrollBox(move1 * (1f - Mathf.Sin(Mathf.Acos(Mathf.Min(t, 1f)))) + start);
 			yield return null;
 		}
 		UpdateScrollBox(midle);
@@ -468,7 +468,7 @@ public class MonstersScrollController : BaseBehavior
 			else if (moveType == 2 && !_isMoveItems)
 			{
 				_isMoveItems = true;
-				StartCoroutine(AsyncMoveItemCaltavel(base.transform.position, localPosition, timeInSecond));
+				StartCoroutine(AsyncMoveItemCaltavel(base.transform.localPosition, localPosition, timeInSecond));
 			}
 		}
 	}

@@ -96,7 +96,12 @@ public class CarouselTests : EngineTest
         carousel.MoveItems(1, 0.8f, 1);
         UnityHost.Steps(60);
         Assert.Equal(94640, X);
+        var scroll = new GameObject("Scroll");
+        scroll.transform.position = new Vector3(0, 100, 0);
+        carousel.transform.parent = scroll.transform;
+        carousel.transform.localPosition = new Vector3(94640, 0, 0);
         carousel.MoveItems(-2, 0.8f, 2);
+        Assert.Equal(0, carousel.transform.localPosition.y);
         UnityHost.Steps(60);
         Assert.Equal(92560, X);
         carousel.transform.localPosition = new Vector3(50, 0, 0);

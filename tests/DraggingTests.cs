@@ -44,10 +44,12 @@ public class DraggingTests : EngineTest
         action.needToReturnByZ = true;
         var fsm = Drag(action);
         action.cameraObj = cam;
+        var noCamera = Fsm(new GameObject("NoCamera"), Mouse(), "Up");
         UnityHost.Steps(2);
         UnityHost.SetMouse(new Vector2(400, 250), false);
         UnityHost.Step();
         Assert.Equal("Up", fsm.ActiveStateName);
+        Assert.Equal("Up", noCamera.ActiveStateName);
         Near(new Vector3(1, 1, 5), owner.transform.position);
     }
 
@@ -72,6 +74,7 @@ public class DraggingTests : EngineTest
         var action = new FollowTouch_Number { posTouch = new Vector3(400, 250, 10), CustomMouseUpEvent = new FsmEvent("Up") };
         var fsm = Drag(action);
         action.cameraObj = cam;
+        var noCamera = Fsm(new GameObject("NoCamera"), new FollowTouch_Number { CustomMouseUpEvent = new FsmEvent("Up") }, "Up");
         UnityHost.Step();
         action.posTouch.Value = new Vector3(500, 300, 10);
         UnityHost.Step();
@@ -79,5 +82,6 @@ public class DraggingTests : EngineTest
         UnityHost.SetMouse(new Vector2(400, 250), false);
         UnityHost.Step();
         Assert.Equal("Up", fsm.ActiveStateName);
+        Assert.Equal("Up", noCamera.ActiveStateName);
     }
 }

@@ -89,12 +89,16 @@ public class DrawingHintTests : EngineTest
         hint.DriveMouse = true;
         hint.HideZone = true;
         UnityHost.SetMouse(new Vector2(7, 7), false);
+        var heard = new List<string>();
+        foreach (var e in new[] { "SetDrawable", "IterationEnd" }) Messenger.AddListener<GameObject>("DrawableHintAnimator_" + e, go => heard.Add(e));
         hint.SetDrawable(drawable);
         Assert.Equal(0, Object.FindObjectOfType<ContourAnalyzisSettings>().DrawingZoneMaterial.GetColor("_ColorG").a);
         Assert.Equal(new Vector3(7, 7, 0), InputMT.mousePosition);
         UnityHost.Steps(18, 0.1f);
         Assert.True(InputMT.GetMouseButton(0));
         Near(Camera.main.WorldToScreenPoint(hint.transform.position).x, InputMT.mousePosition.x);
+        UnityHost.Steps(40, 0.1f);
+        Assert.Equal(new[] { "SetDrawable", "IterationEnd", "IterationEnd" }, heard);
         hint.SetDrawable(null);
         UnityHost.Steps(2, 0.1f);
         UnityHost.SetMouse(new Vector2(7, 7), true);
@@ -132,8 +136,10 @@ public class DrawingHintTests : EngineTest
         Assert.Equal("Arrived", fsm.ActiveStateName);
         Assert.InRange(blot.transform.position.z, -3900, -2000);
         var again = Fsm(new GameObject("Blot2"), new FollowMouse_Klyaksa { cameraObj = cam, CustomMouseUpEvent = new FsmEvent("Up") }, "Up");
+        var noCamera = Fsm(new GameObject("Blot3"), new FollowMouse_Klyaksa { CustomMouseUpEvent = new FsmEvent("Up") }, "Up");
         mouse.SetButton(0, false);
         Step(); Step();
         Assert.Equal("Up", again.ActiveStateName);
+        Assert.Equal("Up", noCamera.ActiveStateName);
     }
 }

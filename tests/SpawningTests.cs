@@ -73,9 +73,11 @@ public class SpawningTests : EngineTest
         var stol = new GameObject("Stol");
         var action = new ShadowController { StolShadow = stol };
         Fsm(shadows, action);
+        var past = Fsm(new GameObject("Past"), new ShadowController { ParentShadowGObj = new FsmOwnerDefault(shadows), Counter = 1, StolShadow = stol });
         UnityHost.Step();
         Assert.Equal(1, action.Counter.Value);
         Assert.Equal(new Vector3(5, 6, 0), stol.transform.position);
+        Assert.Equal("FINISHED", past.ActiveStateName);
     }
 
     [Fact]
@@ -85,6 +87,7 @@ public class SpawningTests : EngineTest
         Child(shadows, "Cat", 5, 0);
         var near = Child(shadows, "Cat", 0, 0, 50);
         Child(shadows, "Dog", 0.2f, 0);
+        Child(shadows, "Cat", 0.1f, 0);
         PlayMakerFSM Pick(float x, PickShadowEventScript a)
         {
             var mouse = new GameObject("Mouse");
@@ -104,14 +107,16 @@ public class SpawningTests : EngineTest
     public void PickChildForRukaFindsAChildWithinTheBand()
     {
         var parent = new GameObject("Items");
-        Child(parent, "low", 0, 0); Child(parent, "mid", 0, 5); Child(parent, "high", 0, 10);
+        Child(parent, "low", 0, 0); Child(parent, "mid", 0, 5); var high = Child(parent, "high", 0, 10);
         var action = new PickChildObjectForRuka { ParentGObj = parent, MinY = 1, MaxY = 20 };
         var found = Fsm(new GameObject("Ruka"), action, "ValidGObjFounded", "NoValidGameObj");
         var none = Fsm(new GameObject("Ruka2"), new PickChildObjectForRuka { ParentGObj = parent, MinY = 30, MaxY = 40 }, "ValidGObjFounded", "NoValidGameObj");
+        var empty = Fsm(new GameObject("Ruka3"), new PickChildObjectForRuka { ParentGObj = new GameObject("Empty"), MinY = 1, MaxY = 20 }, "ValidGObjFounded", "NoValidGameObj");
         UnityHost.Step();
         Assert.Equal("ValidGObjFounded", found.ActiveStateName);
-        Assert.InRange(action.ValidGObj.Value.transform.position.y, 1, 20);
+        Assert.Same(high, action.ValidGObj.Value);
         Assert.Equal("NoValidGameObj", none.ActiveStateName);
+        Assert.Equal("NoValidGameObj", empty.ActiveStateName);
     }
 
     [Fact]

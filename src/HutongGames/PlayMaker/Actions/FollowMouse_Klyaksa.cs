@@ -97,27 +97,31 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnUpdate()
 		{
             FollowMouse();
-            if (needRotateToZero.Value)
+            // The rest needs the object that OnEnter found.
+            if (transform != null)
             {
-                Rotate();
-            }
+                if (needRotateToZero.Value)
+                {
+                    Rotate();
+                }
 
-            // If the angle to the main camera grew by more than 0.1 degree since the last frame,
-            // the turn has passed upright. The rotation snaps to the camera's and turning stops.
-            if (lastAngle - Quaternion.Angle(transform.rotation, Camera.main.transform.rotation) < -0.1f)
-            {
-                Vector3 oldPos = transform.position;
-                transform.rotation = Camera.main.transform.rotation;
-                needRotateToZero.Value = false;
-                Vector3 DeltaPosit = transform.position - oldPos;
-                PosDelta += DeltaPosit;
-            }
-            else lastAngle = Quaternion.Angle(transform.rotation, Camera.main.transform.rotation);
+                // If the angle to the main camera grew by more than 0.1 degree since the last frame,
+                // the turn has passed upright. The rotation snaps to the camera's and turning stops.
+                if (lastAngle - Quaternion.Angle(transform.rotation, Camera.main.transform.rotation) < -0.1f)
+                {
+                    Vector3 oldPos = transform.position;
+                    transform.rotation = Camera.main.transform.rotation;
+                    needRotateToZero.Value = false;
+                    Vector3 DeltaPosit = transform.position - oldPos;
+                    PosDelta += DeltaPosit;
+                }
+                else lastAngle = Quaternion.Angle(transform.rotation, Camera.main.transform.rotation);
 
-            if (Vedro.Value != null)
-            {
-                CheckRangeToFinishObj(CheckedDistanceToVedro.Value);
-                SendUpdateTimerEvent();
+                if (Vedro.Value != null)
+                {
+                    CheckRangeToFinishObj(CheckedDistanceToVedro.Value);
+                    SendUpdateTimerEvent();
+                }
             }
 
             // Either check ends the drag, so a release that falls between frames still ends it.

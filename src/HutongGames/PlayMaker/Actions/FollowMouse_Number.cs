@@ -91,27 +91,31 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnUpdate()
 		{
             FollowMouse();
-            if (needRotateToZero.Value)
+            // The rest needs the object that OnEnter found.
+            if (transform != null)
             {
-                Rotate();
-            }
+                if (needRotateToZero.Value)
+                {
+                    Rotate();
+                }
 
-            // A growth of more than 0.1 degree in the angle to the camera means the turn overshot
-            // upright. The rotation snaps and turning stops.
-            if (lastAngle - Quaternion.Angle(transform.rotation, Camera.main.transform.rotation) < -0.1f)
-            {
-                Vector3 oldPos = transform.position;
-                transform.rotation = Camera.main.transform.rotation;
-                needRotateToZero.Value = false;
-                Vector3 DeltaPosit = transform.position - oldPos;
-                PosDelta += DeltaPosit;
-            }
-            else lastAngle = Quaternion.Angle(transform.rotation, Camera.main.transform.rotation);
+                // A growth of more than 0.1 degree in the angle to the camera means the turn overshot
+                // upright. The rotation snaps and turning stops.
+                if (lastAngle - Quaternion.Angle(transform.rotation, Camera.main.transform.rotation) < -0.1f)
+                {
+                    Vector3 oldPos = transform.position;
+                    transform.rotation = Camera.main.transform.rotation;
+                    needRotateToZero.Value = false;
+                    Vector3 DeltaPosit = transform.position - oldPos;
+                    PosDelta += DeltaPosit;
+                }
+                else lastAngle = Quaternion.Angle(transform.rotation, Camera.main.transform.rotation);
 
-            if (Vedro.Value != null)
-            {
-                CheckRangeToFinishObj(CheckedDistanceToVedro.Value);
-                SendUpdateTimerEvent();
+                if (Vedro.Value != null)
+                {
+                    CheckRangeToFinishObj(CheckedDistanceToVedro.Value);
+                    SendUpdateTimerEvent();
+                }
             }
 
             // Only a release seen on this frame ends the drag.

@@ -94,27 +94,31 @@ namespace HutongGames.PlayMaker.Actions
 		public override void OnUpdate()
 		{
             FollowMouse();
-            if (needRotateToZero.Value)
+            // The rest needs the object that OnEnter found.
+            if (transform != null)
             {
-                Rotate();
-            }
+                if (needRotateToZero.Value)
+                {
+                    Rotate();
+                }
             
-            // Growth beyond 0.1 degree means upright was passed. The rotation snaps to the
-            // camera's and turning stops.
-            if (lastAngle - Quaternion.Angle(transform.rotation, Camera.main.transform.rotation) < -0.1f)
-            {
-                Vector3 oldPos = transform.position;
-                transform.rotation = Camera.main.transform.rotation;
-                needRotateToZero.Value = false;
-                Vector3 DeltaPosit = transform.position - oldPos;
-                PosDelta += DeltaPosit;
-            }
-            else lastAngle = Quaternion.Angle(transform.rotation, Camera.main.transform.rotation);
+                // Growth beyond 0.1 degree means upright was passed. The rotation snaps to the
+                // camera's and turning stops.
+                if (lastAngle - Quaternion.Angle(transform.rotation, Camera.main.transform.rotation) < -0.1f)
+                {
+                    Vector3 oldPos = transform.position;
+                    transform.rotation = Camera.main.transform.rotation;
+                    needRotateToZero.Value = false;
+                    Vector3 DeltaPosit = transform.position - oldPos;
+                    PosDelta += DeltaPosit;
+                }
+                else lastAngle = Quaternion.Angle(transform.rotation, Camera.main.transform.rotation);
 
-            if (Vedro.Value != null)
-            {
-                CheckRangeToFinishObj(CheckedDistanceToVedro.Value);
-                SendUpdateTimerEvent();
+                if (Vedro.Value != null)
+                {
+                    CheckRangeToFinishObj(CheckedDistanceToVedro.Value);
+                    SendUpdateTimerEvent();
+                }
             }
 
             // The drag ends on a mouse-button release, not on any change to posTouch.

@@ -39,10 +39,11 @@ namespace HutongGames.PlayMaker.Actions
                     if (tempFloat > MinY.Value && tempFloat < MaxY.Value) {
                         ValidGObj.Value = b;
                         Fsm.Event("ValidGObjFounded");
+                        return;
                     }
                 }
-            Fsm.Event("NoValidGameObj");
             }
+            Fsm.Event("NoValidGameObj");
 
 
 		}

@@ -37,7 +37,8 @@ namespace HutongGames.PlayMaker.Actions
                     {
                         store.Value = item;
                         Fsm.Event(CorrectShadowFounded);
-
+                        Finish();
+                        return;
                     }
 
             }

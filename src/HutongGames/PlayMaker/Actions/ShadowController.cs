@@ -30,8 +30,10 @@ namespace HutongGames.PlayMaker.Actions
 			// Counter goes up before the lookup, so a Counter of 0 on entry finds "1thShadow".
 			Counter.Value+=1;
 			TargetShadow.Value=go.FindChild(Counter.Value+"thShadow");
-			// StolShadow is moved to the found child. A missing child leaves TargetShadow null.
-			StolShadow.Value.transform.position=TargetShadow.Value.transform.position;
+			// StolShadow is moved to the found child. A missing child leaves TargetShadow null and
+			// StolShadow where it is.
+			if (TargetShadow.Value != null)
+				StolShadow.Value.transform.position=TargetShadow.Value.transform.position;
 
 			Finish();
 		}
