@@ -109,6 +109,8 @@ public class AppDomainController : GlobalSingletonBehaviour<AppDomainController>
 				this._appLinkLocal[appKey] = false;
 				MgCommonUtils.GetAppInStore(appId);
 			}
+
+			return true;
 		}
 
 		return false;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
  
@@ -338,7 +339,7 @@ public class MonstrGames : MonoBehaviour
   {
     if (Input.GetMouseButtonDown(0))
     {
-      foreach (Transform Obj in RootFall.transform)
+      foreach (Transform Obj in RootFall.transform.Cast<Transform>().ToArray())
       {
         if (ifTap(Obj.gameObject))
         {

@@ -73,12 +73,12 @@ public class AppFrameworkTests : EngineTest
     }
 
     [Fact]
-    public void ALiteBuildOpensTheLitePageAndALiteOnlyLinkAnswersFalse()
+    public void ALiteBuildOpensTheLitePageAndSoDoesALiteOnlyLink()
     {
         Settings(MageAppType.Lite, ("pack", MageAppType.Full, "com.pack.full"), ("pack", MageAppType.Lite, "com.pack.lite"), ("lite", MageAppType.Lite, "com.lite"));
         Assert.True(AppDomainController.instance.GoAppLink("pack"));
         Assert.Equal("market://details?id=com.pack.lite", UnityHost.OpenedUrls.Last());
-        Assert.False(AppDomainController.instance.GoAppLink("lite"));
+        Assert.True(AppDomainController.instance.GoAppLink("lite"));
         Assert.Equal("market://details?id=com.lite", UnityHost.OpenedUrls.Last());
     }
 

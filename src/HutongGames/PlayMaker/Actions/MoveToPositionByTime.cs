@@ -38,7 +38,7 @@ namespace HutongGames.PlayMaker.Actions
         public override void OnUpdate()
         {
             t += Time.deltaTime;
-            go.transform.position = StartPos + (t / time.Value) * (Pos - StartPos);
+            go.transform.position = StartPos + Mathf.Min(t / time.Value, 1f) * (Pos - StartPos);
             if (t > time.Value)
             {
                 go.transform.position = Pos;

@@ -89,7 +89,7 @@ namespace HutongGames.PlayMaker.Actions
 		void DoPlayAnimation()
 		{
 			go = Fsm.GetOwnerDefaultTarget(gameObject);
-			if (go.GetComponent<Animation>() || go.GetComponent<Animator>())
+			if (go == null || go.GetComponent<Animation>() || go.GetComponent<Animator>())
 			{
 				if (go == null || string.IsNullOrEmpty(animName.Value))
 				{
