@@ -8,22 +8,20 @@ public class MiniGameRunner : MonoBehaviour
 	{
 		GameObject gui = GameObject.Find("GUI");
 		GameObject animDrawGUI = gui.FindChild("AnimDrawGUI_New");
-		GameObject choiseMode = gui.FindChild("ChooseScriptMini");
+		GameObject chooseMode = gui.FindChild("ChooseScriptMini");
 		StartCoroutine(MgCoroutineHelper.WaitThenCallback(fadingOutTime + 0.1f, delegate
 		{
 			UnityEngine.Object.Destroy(gui.FindChild("CPAppBanner"));
-			GameObject gameObject = Camera.main.gameObject;
-			AudioSource[] componentsInChildren = gameObject.GetComponentsInChildren<AudioSource>();
-			AudioSource[] array = componentsInChildren;
-			foreach (AudioSource audioSource in array)
+			GameObject mainCamera = Camera.main.gameObject;
+			foreach (AudioSource audioSource in mainCamera.GetComponentsInChildren<AudioSource>())
 			{
 				if (audioSource && audioSource.name.StartsWith("Audio:"))
 				{
 					UnityEngine.Object.Destroy(audioSource.gameObject);
 				}
 			}
-			UnityEngine.Object.Destroy(gameObject.FindChild("gallery"));
-			UnityEngine.Object.Destroy(gameObject.FindChild("mainUIView"));
+			UnityEngine.Object.Destroy(mainCamera.FindChild("gallery"));
+			UnityEngine.Object.Destroy(mainCamera.FindChild("mainUIView"));
 			StartCoroutine(MgCoroutineHelper.WaitThenCallback(3, delegate
 			{
 				gui.FindChild("ContourAnalyzisSettings").SetActive(true);
@@ -35,7 +33,7 @@ public class MiniGameRunner : MonoBehaviour
 				animDrawGUI.SetActive(true);
 				activeObject.SetActive(true);
 				activeScenario.SetActive(true);
-				choiseMode.SetActive(true);
+				chooseMode.SetActive(true);
 			}));
 		}));
 	}

@@ -21,13 +21,13 @@ public class MiniItemController : MonoBehaviour
 
 	public void OnActiveItem(GameObject sender)
 	{
-		if (!(sender != base.gameObject) && !(_activeScenario == null) && _sandBox.transform.childCount < 1)
+		if (sender == base.gameObject && _activeScenario != null && _sandBox.transform.childCount < 1)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(_activeScenario.gameObject);
-			if ((bool)gameObject)
+			GameObject preview = UnityEngine.Object.Instantiate(_activeScenario.gameObject);
+			if (preview)
 			{
-				gameObject.transform.parent = _sandBox.transform;
-				gameObject.SetActive(value: true);
+				preview.transform.parent = _sandBox.transform;
+				preview.SetActive(value: true);
 			}
 		}
 	}
@@ -42,8 +42,8 @@ public class MiniItemController : MonoBehaviour
 		{
 			return;
 		}
-		GameObject gameObject = GameObject.Find("GUI");
-		if (gameObject == null)
+		GameObject gui = GameObject.Find("GUI");
+		if (gui == null)
 		{
 			return;
 		}
@@ -53,56 +53,53 @@ public class MiniItemController : MonoBehaviour
 		}
 		if (_sandBox.transform.childCount <= 0)
 		{
-			GameObject gameObject2 = UnityEngine.Object.Instantiate(_activeScenario.gameObject);
-			if ((bool)gameObject2)
+			GameObject preview = UnityEngine.Object.Instantiate(_activeScenario.gameObject);
+			if (preview)
 			{
-				gameObject2.transform.parent = _sandBox.transform;
-				gameObject2.SetActive(value: true);
+				preview.transform.parent = _sandBox.transform;
+				preview.SetActive(value: true);
 			}
 		}
 		List<ScenarioPlayer> list = new List<ScenarioPlayer>(source.GetComponentsInChildren<ScenarioPlayer>(includeInactive: true));
-		ScenarioPlayer scenarioPlayer = list.Find((ScenarioPlayer x) => !x.gameObject.name.Contains("_ACT"));
-		if (scenarioPlayer == null)
+		ScenarioPlayer gameScenario = list.Find((ScenarioPlayer x) => !x.gameObject.name.Contains("_ACT"));
+		if (gameScenario == null)
 		{
 			return;
 		}
-		GameObject gameObject3 = scenarioPlayer.gameObject;
-		GameObject gameObject4 = source;
 		MiniGalleryController.isRunningItem = true;
-		MiniItemController component = source.GetComponent<MiniItemController>();
-		component.enabled = false;
-		UnityEngine.Object.DestroyObject(component);
-		float num = 3f;
-		MgScreenFaderController.Run(MageAppFadingMode.OutContinued, num);
-		MiniGameRunner component2 = GameObject.FindGameObjectWithTag("GameController").GetComponent<MiniGameRunner>();
-		component2.Run(gameObject4, gameObject3, num, 0.25f);
+		MiniItemController sourceController = source.GetComponent<MiniItemController>();
+		sourceController.enabled = false;
+		UnityEngine.Object.DestroyObject(sourceController);
+		float fadingOutTime = 3f;
+		MgScreenFaderController.Run(MageAppFadingMode.OutContinued, fadingOutTime);
+		MiniGameRunner runner = GameObject.FindGameObjectWithTag("GameController").GetComponent<MiniGameRunner>();
+		runner.Run(source, gameScenario.gameObject, fadingOutTime, 0.25f);
 	}
 
 	private void Awake()
 	{
 		List<ScenarioPlayer> list = new List<ScenarioPlayer>(base.gameObject.GetComponentsInChildren<ScenarioPlayer>(includeInactive: true));
-		ScenarioPlayer activeScenario = list.Find((ScenarioPlayer x) => !x.gameObject.name.Contains("_ACT"));
+		ScenarioPlayer gameScenario = list.Find((ScenarioPlayer x) => !x.gameObject.name.Contains("_ACT"));
 		_activeScenario = list.Find((ScenarioPlayer x) => x.gameObject.name.Contains("_ACT"));
 		base.transform.localScale = new Vector3(scaleToGallery, scaleToGallery, scaleZToGallery * base.transform.localScale.z);
-		if ((bool)activeScenario)
+		if (gameScenario)
 		{
-			activeScenario.gameObject.SetActive(value: false);
+			gameScenario.gameObject.SetActive(value: false);
 		}
-		if ((bool)_activeScenario)
+		if (_activeScenario)
 		{
 			_activeScenario.gameObject.SetActive(value: false);
 		}
-		GameObject gameObject = null;
+		GameObject preview = null;
 		for (int i = 0; i < base.gameObject.transform.childCount; i++)
 		{
-			gameObject = base.gameObject.transform.GetChild(i).gameObject;
-			ScenarioPlayer component = gameObject.GetComponent<ScenarioPlayer>();
-			if (component == null)
+			preview = base.gameObject.transform.GetChild(i).gameObject;
+			if (preview.GetComponent<ScenarioPlayer>() == null)
 			{
 				break;
 			}
 		}
-		gameObject.transform.localPosition = Vector3.zero + offsetPreview;
+		preview.transform.localPosition = offsetPreview;
 		_sandBox = base.gameObject.FindChild("sandBox");
 		if (_sandBox == null)
 		{

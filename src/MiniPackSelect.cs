@@ -62,7 +62,7 @@ public class MiniPackSelect : ButtonWidget
 		{
 			return;
 		}
-		if ((bool)_selectionButton)
+		if (_selectionButton)
 		{
 			_selectionButton.transform.GetChild(0).localScale = Vector3.one;
 			_selectionButton.GetComponent<Renderer>().enabled = true;

@@ -16,8 +16,6 @@ public class MonstersScrollController : BaseBehavior
 		public GameObject tapRight;
 	}
 
-	private const float PI05 = (float)Math.PI / 2f;
-
 	public Camera workCamera;
 
 	[Comment("Объекты для тапа")]
@@ -125,7 +123,7 @@ public class MonstersScrollController : BaseBehavior
 	{
 		RemoveRecognizers();
 		float swipeStartTime = Time.time;
-		float velocity = TouchKit.instance.pixelsToUnityUnitsMultiplier.x;
+		float unitsPerPixel = TouchKit.instance.pixelsToUnityUnitsMultiplier.x;
 		float swipeVelocity = 0f;
 		_tapRecognizer = new TKTapRecognizer(1f, 30f);
 		_tapRecognizer.gestureRecognizedEvent += delegate(TKTapRecognizer r)
@@ -161,7 +159,7 @@ public class MonstersScrollController : BaseBehavior
 				{
 					_smoothIsMoving = false;
 					Vector3 localPosition = base.transform.localPosition;
-					localPosition.x += velocity * r.deltaTranslation.x;
+					localPosition.x += unitsPerPixel * r.deltaTranslation.x;
 					_v_cached = localPosition;
 					base.transform.localPosition = _v_cached;
 				}
@@ -175,36 +173,34 @@ public class MonstersScrollController : BaseBehavior
 			}
 			else
 			{
-				int num = 0;
-				float num2 = Time.time - swipeStartTime;
-				float a = Mathf.Abs(swipeVelocity);
-				if (num2 <= timeSwipeReaction)
+				int itemShift = 0;
+				float swipeAge = Time.time - swipeStartTime;
+				if (swipeAge <= timeSwipeReaction)
 				{
-					num = Mathf.RoundToInt(scaleSwipeVelocity * swipeVelocity / _itemWFull);
+					itemShift = Mathf.RoundToInt(scaleSwipeVelocity * swipeVelocity / _itemWFull);
 				}
 				swipeVelocity = 0f;
 				Vector3 localPosition = base.transform.localPosition;
-				float a2 = Mathf.Abs(localPosition.x);
-				float num3 = a2 / _itemWFull;
-				int num4 = (int)num3;
+				float itemPosition = Mathf.Abs(localPosition.x) / _itemWFull;
+				int itemIndex = (int)itemPosition;
 				float time = 0.5f;
-				if (num == 0)
+				if (itemShift == 0)
 				{
 					if (Mathf.Abs(r.deltaTranslation.x) >= thresholdPan)
 					{
-						num = ((r.deltaTranslation.x >= 0f) ? 1 : 0);
+						itemShift = ((r.deltaTranslation.x >= 0f) ? 1 : 0);
 					}
 					else
 					{
-						num = ((r.deltaTranslation.x < 0f) ? 1 : 0);
+						itemShift = ((r.deltaTranslation.x < 0f) ? 1 : 0);
 					}
 				}
 				else
 				{
-					num4 = ((num < 0) ? Mathf.CeilToInt(num3) : num4);
-					time = Mathf.Clamp(0.4f + 0.1f * (float)num, 0.5f, 0.8f);
+					itemIndex = ((itemShift < 0) ? Mathf.CeilToInt(itemPosition) : itemIndex);
+					time = Mathf.Clamp(0.4f + 0.1f * itemShift, 0.5f, 0.8f);
 				}
-				localPosition.x = (float)(num4 + num) * _itemWFull;
+				localPosition.x = (itemIndex + itemShift) * _itemWFull;
 				_v_cached = localPosition;
 				_smoothIsMoving = true;
 				StartCoroutine(AsyncMoveBetweenPoints(base.transform.localPosition, _v_cached, time));
@@ -264,18 +260,18 @@ public class MonstersScrollController : BaseBehavior
 					yield break;
 				}
 				t += Time.smoothDeltaTime * f;
-				Vector3 v2 = move * Mathf.Pow(t, powerMoving) + start;
-				if (v2.x > end.x)
+				Vector3 v = move * Mathf.Pow(t, powerMoving) + start;
+				if (v.x > end.x)
 				{
-					Vector3 deltaJump2 = 0.5f * (end - base.transform.localPosition);
-					for (int j = 0; j < 2; j++)
+					Vector3 deltaJump = 0.5f * (end - base.transform.localPosition);
+					for (int i = 0; i < 2; i++)
 					{
-						UpdateScrollBox(base.transform.localPosition + deltaJump2);
+						UpdateScrollBox(base.transform.localPosition + deltaJump);
 						yield return null;
 					}
 					break;
 				}
-				UpdateScrollBox(v2);
+				UpdateScrollBox(v);
 				yield return null;
 			}
 		}
@@ -317,18 +313,18 @@ public class MonstersScrollController : BaseBehavior
 			while (t < 1f)
 			{
 				t += Time.smoothDeltaTime * f;
-				Vector3 v2 = move * Mathf.Pow(t, powerMoving) + start;
-				if (v2.x > end.x)
+				Vector3 v = move * Mathf.Pow(t, powerMoving) + start;
+				if (v.x > end.x)
 				{
-					Vector3 deltaJump2 = 0.5f * (end - base.transform.localPosition);
-					for (int j = 0; j < 2; j++)
+					Vector3 deltaJump = 0.5f * (end - base.transform.localPosition);
+					for (int i = 0; i < 2; i++)
 					{
-						UpdateScrollBox(base.transform.localPosition + deltaJump2);
+						UpdateScrollBox(base.transform.localPosition + deltaJump);
 						yield return null;
 					}
 					break;
 				}
-				UpdateScrollBox(v2);
+				UpdateScrollBox(v);
 				yield return null;
 			}
 		}
@@ -342,9 +338,9 @@ public class MonstersScrollController : BaseBehavior
 		_tapLock = true;
 		_isMovingItem = true;
 		float t = 0f;
-		Vector3 midle = 0.5f * (end + start);
-		Vector3 move1 = midle - start;
-		Vector3 move2 = end - midle;
+		Vector3 middle = 0.5f * (end + start);
+		Vector3 move1 = middle - start;
+		Vector3 move2 = end - middle;
 		UpdateScrollBox(base.transform.localPosition);
 		while (t < 1f)
 		{
@@ -352,12 +348,12 @@ public class MonstersScrollController : BaseBehavior
 			UpdateScrollBox(move1 * (1f - Mathf.Sin(Mathf.Acos(Mathf.Min(t, 1f)))) + start);
 			yield return null;
 		}
-		UpdateScrollBox(midle);
+		UpdateScrollBox(middle);
 		t = 0f;
 		while (t < 1f)
 		{
 			t += Time.smoothDeltaTime * (1f / time2);
-			UpdateScrollBox(move2 * Mathf.Sin(Mathf.Acos(1f - t)) + midle);
+			UpdateScrollBox(move2 * Mathf.Sin(Mathf.Acos(1f - t)) + middle);
 			yield return null;
 		}
 		UpdateScrollBox(end);
@@ -383,9 +379,7 @@ public class MonstersScrollController : BaseBehavior
 		Vector3 vTormogeniya = to - (to - from) * 0.075f;
 		while (time < tTormogeniya)
 		{
-			float t2 = time - tRazgona;
-			float t3 = tTormogeniya - tRazgona;
-			float f2 = t2 / t3;
+			float f2 = (time - tRazgona) / (tTormogeniya - tRazgona);
 			Vector3 pos2 = vRazgona + (vTormogeniya - vRazgona) * f2;
 			UpdateScrollBox(pos2);
 			time += Time.smoothDeltaTime;
@@ -393,9 +387,7 @@ public class MonstersScrollController : BaseBehavior
 		}
 		while (time < t)
 		{
-			float t4 = time - tTormogeniya;
-			float t5 = tRazgona;
-			float f3 = Mathf.Pow(1f - t4 / t5, 2f);
+			float f3 = Mathf.Pow(1f - (time - tTormogeniya) / tRazgona, 2f);
 			Vector3 pos3 = to - (to - vTormogeniya) * f3;
 			UpdateScrollBox(pos3);
 			time += Time.smoothDeltaTime;
@@ -417,11 +409,10 @@ public class MonstersScrollController : BaseBehavior
 			if (tapObjects.tapCenter.GetComponent<Collider>().Raycast(workCamera.ScreenPointToRay(mousePos), out hitInfo, _colliderDistance))
 			{
 				Vector3 localPosition = base.transform.localPosition;
-				float num = Mathf.Abs(localPosition.x);
-				float num2 = num / _itemWFull;
-				int num3 = (int)num2;
-				float num4 = num - (float)num3 * _itemWFull;
-				if (num4 <= 24f)
+				float offset = Mathf.Abs(localPosition.x);
+				int itemIndex = (int)(offset / _itemWFull);
+				float offsetInItem = offset - itemIndex * _itemWFull;
+				if (offsetInItem <= 24f)
 				{
 					PlayMakerFSM.BroadcastEvent("UI_CHOOSE_ACTIVE_PERS");
 				}
@@ -450,7 +441,7 @@ public class MonstersScrollController : BaseBehavior
 			Vector3 localPosition = base.transform.localPosition;
 			_tapLock = true;
 			_isMovingItem = true;
-			localPosition.x += _itemWFull * (float)countItem;
+			localPosition.x += _itemWFull * countItem;
 			if (moveType == 0)
 			{
 				StartCoroutine(AsyncMoveItem(base.transform.localPosition, localPosition, timeInSecond));
@@ -459,10 +450,9 @@ public class MonstersScrollController : BaseBehavior
 			{
 				if (!_isMoveItems)
 				{
-					float num = 0.5f * timeInSecond;
-					float time = timeInSecond - num;
+					float halfTime = 0.5f * timeInSecond;
 					_isMoveItems = true;
-					StartCoroutine(AsyncMoveItemEx(base.transform.localPosition, localPosition, num, time));
+					StartCoroutine(AsyncMoveItemEx(base.transform.localPosition, localPosition, halfTime, timeInSecond - halfTime));
 				}
 			}
 			else if (moveType == 2 && !_isMoveItems)

@@ -44,7 +44,7 @@ public class ParticelResize : BaseBehavior
 		{
 			_pe = GetComponent<ParticleEmitter>();
 		}
-		if ((bool)_pe)
+		if (_pe)
 		{
 			MageAppAspectRatio aspect = GlobalSingletonBehaviour<AppState>.Instance.Aspect;
 			if (resizeParam.ContainsKey(aspect))
