@@ -126,7 +126,7 @@ public class MonstrGames : MonoBehaviour
   {
     if (LastAnim != null && AnimationOrAnimator(LastAnim.gameObject) == false && AnimationOrAnimator(Obj) == true)
     {
-      Animator oldAnimator = LastAnim.gameObject.GetComponent<Animator>() as Animator;
+      Animator oldAnimator = LastAnim.gameObject.GetComponent<Animator>();
       oldAnimator.enabled = false;
     }
     LastAnim = ScenarioUtils.PlayWithSound(Obj, ClipName, Speed);
@@ -373,8 +373,8 @@ public class MonstrGames : MonoBehaviour
  
   private bool AnimationOrAnimator(GameObject Obj)
   {
-    Animator NorAnim = Obj.GetComponent<Animator>() as Animator;
-    Animation OldAnim = Obj.GetComponent<Animation>() as Animation;
+    Animator NorAnim = Obj.GetComponent<Animator>();
+    Animation OldAnim = Obj.GetComponent<Animation>();
     if (NorAnim == null && OldAnim == null)
     {
       Debug.LogError(Obj.name + " has no Anim Component!!!");

@@ -624,8 +624,8 @@ namespace HutongGames.PlayMaker.Actions
 		int							targetMonster;
 		bool						paintedMonster;
 		
-		float 						p1;
-		float						p2;
+		float 						bobrX;
+		float						lastBobrX;
 		
 		public override void OnEnter()
 		{
@@ -636,13 +636,13 @@ namespace HutongGames.PlayMaker.Actions
 		/// </summary>
 		public override void OnUpdate()
 		{
-			p1 = Bobr.Value.transform.position.x;
+			bobrX = Bobr.Value.transform.position.x;
 			
-			if( p1 == p2){
+			if( bobrX == lastBobrX){
 				// A move counts as settled only when Bobr's x did not change since the last frame
 				// and its truncated x is a multiple of length. For example, x = 12.7 with length 4
 				// gives 12 % 4 == 0. A length of 0 throws DivideByZeroException.
-				if((int)p1%length.Value==0&&moving.Value){
+				if((int)bobrX%length.Value==0&&moving.Value){
 					MathTargetMonster();
 					if(paintedMonster){
 						if(!inOrOut.Value){
@@ -661,7 +661,7 @@ namespace HutongGames.PlayMaker.Actions
 				}
 			else moving.Value = true;
 			
-			p2 = p1;
+			lastBobrX = bobrX;
 		}
 		void MathTargetMonster(){
 			float mag2 = 99999;
@@ -671,9 +671,9 @@ namespace HutongGames.PlayMaker.Actions
 			// child(0) → child(4) → child(0), or GetChild throws.
 			for(int i =1;i<go.transform.childCount-1;i++)
 			{
-				Transform yoba2 = go.transform.GetChild(i).GetChild(0).GetChild(4).GetChild(0);
+				Transform numberMarker = go.transform.GetChild(i).GetChild(0).GetChild(4).GetChild(0);
 				
-				Vector3 posMonster = zeroPositionMonster.Value - yoba2.position;
+				Vector3 posMonster = zeroPositionMonster.Value - numberMarker.position;
 				posMonster.z = 0;
 				
 				if(posMonster.magnitude < mag2)
@@ -681,8 +681,8 @@ namespace HutongGames.PlayMaker.Actions
 					mag2 = posMonster.magnitude;
 					// A name that starts with "10" reads as 10. Otherwise the leading digit is the
 					// number.
-					int result = int.Parse(string.Empty + yoba2.name[0]);
-					if(result == 1)if(yoba2.name[1]== '0')result=10;
+					int result = int.Parse(string.Empty + numberMarker.name[0]);
+					if(result == 1)if(numberMarker.name[1]== '0')result=10;
 					numMag = result;
 					// paintedMonster is true when that number's "_NUM" child is inactive. It is
 					// updated only when a new nearest child is found.
@@ -773,9 +773,9 @@ namespace HutongGames.PlayMaker.Actions
 			if(Random.value<(0.6f-CorrectNumber.Value*0.02f)||IsThisFirstRound.Value)
 			{
 				IsThisFirstRound.Value = false;
-				GameObject ny =  go.FindChild(CorrectNumber.Value.ToString() + "_NUM");
+				GameObject correctChild = go.FindChild(CorrectNumber.Value.ToString() + "_NUM");
 				// If no matching child is found, storeResult keeps its previous value.
-				if(ny)storeResult.Value = ny;
+				if(correctChild)storeResult.Value = correctChild;
 			}
 		}
 	}
@@ -853,8 +853,8 @@ namespace HutongGames.PlayMaker.Actions
 		}
 		public bool CheckDistance(Vector3 V1){
 			// Only x and y count. A child closer than distance, strictly, makes the position bad.
-			float lenght = Mathf.Sqrt(V1.x*V1.x+V1.y*V1.y);
-			return (lenght<distance.Value);
+			float length = Mathf.Sqrt(V1.x*V1.x+V1.y*V1.y);
+			return (length<distance.Value);
 		}
 	}
 
