@@ -23,11 +23,11 @@ public class MiniItemController : MonoBehaviour
 	{
 		if (sender == base.gameObject && _activeScenario != null && _sandBox.transform.childCount < 1)
 		{
-			GameObject preview = UnityEngine.Object.Instantiate(_activeScenario.gameObject);
-			if (preview)
+			GameObject sandBoxScenario = UnityEngine.Object.Instantiate(_activeScenario.gameObject);
+			if (sandBoxScenario)
 			{
-				preview.transform.parent = _sandBox.transform;
-				preview.SetActive(value: true);
+				sandBoxScenario.transform.parent = _sandBox.transform;
+				sandBoxScenario.SetActive(value: true);
 			}
 		}
 	}
@@ -53,11 +53,11 @@ public class MiniItemController : MonoBehaviour
 		}
 		if (_sandBox.transform.childCount <= 0)
 		{
-			GameObject preview = UnityEngine.Object.Instantiate(_activeScenario.gameObject);
-			if (preview)
+			GameObject sandBoxScenario = UnityEngine.Object.Instantiate(_activeScenario.gameObject);
+			if (sandBoxScenario)
 			{
-				preview.transform.parent = _sandBox.transform;
-				preview.SetActive(value: true);
+				sandBoxScenario.transform.parent = _sandBox.transform;
+				sandBoxScenario.SetActive(value: true);
 			}
 		}
 		List<ScenarioPlayer> list = new List<ScenarioPlayer>(source.GetComponentsInChildren<ScenarioPlayer>(includeInactive: true));
